@@ -1,0 +1,125 @@
+/*
+ * Holds one connection string and the SqlConnection built from it. It lazily loads the database's
+ * tables, views and stored procedures through SchemaHelper the first time each list is read, then
+ * caches them. Each loaded item receives this object as its database.
+ */
+using System.Collections.Generic;
+using System.Data;
+using System.Data.SqlClient;
+using DBHelper;
+
+namespace SqlSyncUtility
+{
+    public class DatabaseSchema : SchemaObjectBase
+    {
+        private string m_ConnectinString;
+        private SqlConnection m_SqlConnection;
+        private List<TableSchema> m_Tables = null;
+        private List<ViewSchema> m_Views = null;
+        private List<CommandSchema> m_Commands = null;
+
+        public DatabaseSchema(string connStr)
+        {
+            ConnectinString = connStr;
+
+        }
+
+        public string ConnectinString
+        {
+            get
+            {
+                return m_ConnectinString;
+            }
+            // Every assignment builds a new SqlConnection. Lists already loaded stay cached and
+            // are not reloaded.
+            set
+            {
+                m_ConnectinString = value;
+
+                m_SqlConnection = new SqlConnection(value);
+            }
+        }
+
+        public SqlConnection SqlConnection
+        {
+            get { return m_SqlConnection; }
+        }
+
+        public List<TableSchema> Tables
+        {
+            get
+            {
+                // The list is assigned before LoadTables runs because LoadTables adds through this
+                // property. Without that assignment, the getter would recurse without end; the
+                // same holds for Views and Commands.
+                if (m_Tables == null)
+                {
+                    m_Tables = new List<TableSchema>();
+                    LoadTables();
+                }
+
+                return m_Tables;
+            }
+        }
+
+        public List<ViewSchema> Views
+        {
+            get
+            {
+                if (m_Views == null)
+                {
+                    m_Views = new List<ViewSchema>();
+                    LoadViews();
+                }
+
+                return m_Views;
+            }
+        }
+
+        public List<CommandSchema> Commands
+        {
+            get
+            {
+                if (m_Commands == null)
+                {
+                    m_Commands = new List<CommandSchema>();
+                    LoadCommands();
+                }
+
+                return m_Commands;
+            }
+        }
+
+        private void LoadTables()
+        {
+            // Only the first table of the returned DataSet is read, and each row becomes one
+            // TableSchema in row order.
+            DataSet tableSet = SchemaHelper.GetTables(this.SqlConnection);
+            foreach (DataRow dr in tableSet.Tables[0].Rows)
+            {
+                TableSchema oTableSchema = new TableSchema(this, dr);
+                this.Tables.Add(oTableSchema);
+            }
+        }
+
+        private void LoadViews()
+        {
+            DataSet tableSet = SchemaHelper.GetViews(this.SqlConnection);
+            foreach (DataRow dr in tableSet.Tables[0].Rows)
+            {
+                ViewSchema oViewSchema = new ViewSchema(this, dr);
+                this.Views.Add(oViewSchema);
+            }
+        }
+
+        private void LoadCommands()
+        {
+            DataSet tableSet = SchemaHelper.GetCommands(this.SqlConnection);
+            foreach (DataRow dr in tableSet.Tables[0].Rows)
+            {
+                CommandSchema oViewSchema = new CommandSchema(this, dr);
+                this.Commands.Add(oViewSchema);
+            }
+        }
+    }
+}
