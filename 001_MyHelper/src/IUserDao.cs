@@ -18,4 +18,11 @@ namespace MyHelper
         string Userfull { get; set; }
         IOrgEntity Org { get; set; }
     }
+
+    /// <summary>
+    /// The organisation a user belongs to; callers implement it with their own members.
+    /// </summary>
+    public interface IOrgEntity
+    {
+    }
 }

@@ -1,6 +1,7 @@
 namespace MyHelper.WCF.IISController {
     using System.CodeDom.Compiler;
     using System.ServiceModel;
+    using MyHelper.Model;
     
     
     [GeneratedCodeAttribute("System.ServiceModel", "4.0.0.0")]

@@ -30,34 +30,4 @@ namespace MyHelper.WCF.ServiceController
         [EnumMemberAttribute()]
         StopPending = 3,
     }
-
-    [GeneratedCodeAttribute("System.ServiceModel", "4.0.0.0")]
-    [ServiceContractAttribute(ConfigurationName = "MyHelper.WCF.ServiceController.IServiceController")]
-    public interface IServiceController
-    {
-
-        [OperationContractAttribute(Action = "http://tempuri.org/IServiceController/GetToken", ReplyAction = "http://tempuri.org/IServiceController/GetTokenResponse")]
-        string GetToken(string username, string sign);
-
-        [OperationContractAttribute(Action = "http://tempuri.org/IServiceController/GetServiceList", ReplyAction = "http://tempuri.org/IServiceController/GetServiceListResponse")]
-        WindowsServiceInfo[] GetServiceList(string strToken);
-
-        [OperationContractAttribute(Action = "http://tempuri.org/IServiceController/GetService", ReplyAction = "http://tempuri.org/IServiceController/GetServiceResponse")]
-        WindowsServiceInfo GetService(string strToken, string servicename);
-
-        [OperationContractAttribute(Action = "http://tempuri.org/IServiceController/ServiceStart", ReplyAction = "http://tempuri.org/IServiceController/ServiceStartResponse")]
-        bool ServiceStart(string strToken, string servicename);
-
-        [OperationContractAttribute(Action = "http://tempuri.org/IServiceController/ServiceStop", ReplyAction = "http://tempuri.org/IServiceController/ServiceStopResponse")]
-        bool ServiceStop(string strToken, string servicename);
-
-        [OperationContractAttribute(Action = "http://tempuri.org/IServiceController/Reboot", ReplyAction = "http://tempuri.org/IServiceController/RebootResponse")]
-        void Reboot();
-
-        [OperationContractAttribute(Action = "http://tempuri.org/IServiceController/Shutdown", ReplyAction = "http://tempuri.org/IServiceController/ShutdownResponse")]
-        void Shutdown();
-
-        [OperationContractAttribute(Action = "http://tempuri.org/IServiceController/PowerOff", ReplyAction = "http://tempuri.org/IServiceController/PowerOffResponse")]
-        void PowerOff();
-    }
 }

@@ -1,0 +1,74 @@
+using System;
+using System.IO;
+using System.Threading;
+using MyHelper;
+using Xunit;
+
+namespace Backend.Tests
+{
+    public class LogHelperTests
+    {
+        /// <summary>
+        /// The daily file of a log name, where MyLogFile puts it under LogHelper's root.
+        /// </summary>
+        public static string LogFile(string name)
+        {
+            string root = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, LogHelper.GetMuduleName() + ".log");
+            return Path.Combine(root, DateTime.Now.ToString("yyyyMM"), name + DateTime.Now.ToString("yyyyMMdd") + ".log");
+        }
+
+        /// <summary>
+        /// Waits for the writer thread to put text into the file, and returns the file's text.
+        /// </summary>
+        public static string WaitForLog(string name, string text)
+        {
+            string content = "";
+            for (int i = 0; i < 100 && content.IndexOf(text, StringComparison.Ordinal) < 0; i++)
+            {
+                Thread.Sleep(50);
+                string file = LogFile(name);
+                if (File.Exists(file))
+                    using (StreamReader r = new StreamReader(new FileStream(file, FileMode.Open, FileAccess.Read, FileShare.ReadWrite)))
+                        content = r.ReadToEnd();
+            }
+            return content;
+        }
+
+        [Fact]
+        public void Log_WritesEachOverloadToTheDailyFileOfItsName()
+        {
+            string mark = Guid.NewGuid().ToString("N");
+            LogHelper.Log("plain " + mark);
+            LogHelper.Log("typed", "with type " + mark);
+            LogHelper.Log("Head " + mark, new[] { "a", "b" });
+            LogHelper.Log("unit", "T", "named " + mark);
+            LogHelper.Log("unit", "T", "S", "sourced " + mark);
+
+            string log = WaitForLog(MyConst.LOG_NAME_DEFAULT, "Head " + mark + "\r\n\ta\r\n\tb");
+            Assert.Matches(@"\d\d:\d\d:\d\d\tplain " + mark, log);
+            Assert.Contains("\ttyped\twith type " + mark, log);
+            Assert.Contains("Head " + mark + "\r\n\ta\r\n\tb\r\n", log);
+
+            string unit = WaitForLog("unit", "sourced " + mark);
+            Assert.Contains("\tT\tnamed " + mark, unit);
+            Assert.Contains("\tT\tS\tsourced " + mark, unit);
+        }
+
+        [Fact]
+        public void MyLog_CloseMarksTheEndOfEachFile()
+        {
+            string root = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
+            MyLog log = new MyLog(root);
+            log.Log("close", "", "", "last entry");
+            string file = Path.Combine(root, DateTime.Now.ToString("yyyyMM"), "close" + DateTime.Now.ToString("yyyyMMdd") + ".log");
+            for (int i = 0; i < 100 && !(File.Exists(file) && new FileInfo(file).Length > 0); i++)
+                Thread.Sleep(50);
+            log.Close();
+
+            string[] lines = File.ReadAllLines(file);
+            Assert.EndsWith("\tlast entry", lines[0]);
+            Assert.EndsWith("\t----\tLog Close", lines[lines.Length - 1]);
+            Directory.Delete(root, true);
+        }
+    }
+}
