@@ -268,7 +268,7 @@ namespace SqlSyncUtility
         /// to dbname D, the result has Initial Catalog=D, while the server, login and password stay
         /// as read from the INI.
         /// </summary>
-        protected string GetINIServerConnection(IniParser.IniData data)
+        protected string GetINIServerConnection(IniParser.Model.IniData data)
         {
             string strMsg; 
             string ServerName = data["FarDatabase"]["ServerName"];
@@ -334,7 +334,7 @@ namespace SqlSyncUtility
         /// authentication. Unlike the server version, it does no lookup and always returns a
         /// formatted string, even if the INI keys are empty.
         /// </summary>
-        protected string GetINIClientConnection(IniParser.IniData data)
+        protected string GetINIClientConnection(IniParser.Model.IniData data)
         {
             string ServerName = data["Database"]["ServerName"];
             string Database = data["Database"]["Database"];

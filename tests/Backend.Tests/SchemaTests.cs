@@ -1,0 +1,66 @@
+using System.Data;
+using DBHelper;
+using SqlSyncUtility;
+using Xunit;
+
+namespace Backend.Tests
+{
+    public class SchemaTests
+    {
+        static DataRow Column(string name, string type, int precision = 0, int scale = 0)
+        {
+            DataTable t = new DataTable();
+            t.Columns.Add("COLUMN_NAME");
+            t.Columns.Add("TYPE_NAME");
+            t.Columns.Add("PRECISION", typeof(int));
+            t.Columns.Add("SCALE", typeof(int));
+            return t.Rows.Add(name, type, precision, scale);
+        }
+
+        [Fact]
+        public void ColumnTypes_AreWrittenWithTheirSizesAndMappedToSqlDbTypes()
+        {
+            Assert.Equal("nvarchar(50)", SchemaHelper.GetColumnSqlType(Column("a", "nvarchar", 50)));
+            Assert.Equal("decimal(18,2)", SchemaHelper.GetColumnSqlType(Column("a", "decimal", 18, 2)));
+            Assert.Equal("int identity", SchemaHelper.GetColumnSqlType(Column("a", "int identity")));
+            Assert.Equal("int", SchemaHelper.GetColumnSqlTypeNoIdentity("int identity"));
+            Assert.Equal("varchar(10)", SchemaHelper.GetColumnSqlTypeNoIdentity("varchar(10)"));
+
+            TableSchema table = new TableSchema(ScopeFile.Absent, "Order Line");
+            ColumnSchema key = new ColumnSchema(table, Column("Line Id", "int() identity"));
+            Assert.Equal("Line_Id", key.NameNoSpace);
+            Assert.Equal("int identity", key.SqlType);
+            Assert.Equal("int", key.SqlTypeNoIdentity);
+            ColumnSchema price = new ColumnSchema(table, Column("Price", "numeric", 18, 2));
+            Assert.Equal("numeric(18,2)", price.SqlTypeNoIdentity);
+            Assert.Equal(SqlDbType.Decimal, SchemaHelper.GetTableColumnSqlDbType(price));
+            Assert.Equal(SqlDbType.NChar, SchemaHelper.GetTableColumnSqlDbType(new ColumnSchema(table, Column("n", "sysname"))));
+            Assert.Equal(SqlDbType.NVarChar, SchemaHelper.GetTableColumnSqlDbType(new ColumnSchema(table, Column("x", "xml"))));
+        }
+
+        [Fact]
+        public void PowerBuilderPasswords_AreReversedHexEndingInZeros()
+        {
+            Assert.Equal("cba", SyncHelper.DecodePowerBuilderPassword("61626300"));
+            Assert.Equal("Pw1", SyncHelper.DecodePowerBuilderPassword("31775000"));
+            Assert.Equal("", SyncHelper.DecodePowerBuilderPassword(null));
+            Assert.Equal("_", SyncHelper.GetNameNoSpace(" "));
+        }
+
+        [Fact]
+        public void DataHelper_ReadsKeyedRowsAndRoundTripsDes()
+        {
+            DataTable config = new DataTable();
+            config.Columns.Add("Key");
+            config.Columns.Add("Value");
+            config.Rows.Add("Interval", "30");
+            Assert.Equal("30", DataHelper.GetRowField(config, "Key", "Interval", "Value"));
+            Assert.Equal("", DataHelper.GetRowField(config, "Key", "Missing", "Value"));
+
+            string encoded = DataHelper.DesEncode(ScopeFile.Absent);
+            Assert.NotEqual(ScopeFile.Absent, encoded);
+            Assert.Equal(ScopeFile.Absent, DataHelper.DesDecode(encoded));
+            Assert.Throws<System.FormatException>(() => DataHelper.DesDecode("not base64!"));
+        }
+    }
+}
