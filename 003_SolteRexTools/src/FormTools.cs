@@ -234,16 +234,30 @@ namespace SolteRex.Tools
         /// </summary>
         private void About()
         {
+            using (Form about = new Form())
+            {
+                Label label = new Label();
+                label.Dock = DockStyle.Fill;
+                label.Padding = new Padding(12);
+                label.Text = "SolteRex.Tools\r\n\r\n" + System.Reflection.Assembly.GetExecutingAssembly().GetName().ToString()
+                    + "\r\n" + m_controller.GetVersion();
+                about.Controls.Add(label);
+                about.Text = "关于 SolteRex.Tools";
+                about.ClientSize = new System.Drawing.Size(560, 120);
+                about.StartPosition = FormStartPosition.CenterParent;
+                about.ShowDialog(this);
+            }
         }
 
         /// <summary>
-        /// The tips handler is subscribed before anything else, so messages the controller raises
-        /// during later actions reach the log box. The two version lines are then written to both
+        /// The tips and changes-applied handlers are subscribed before anything else, so messages the
+        /// controller raises during later actions reach the log box and the status strip. The two version lines are then written to both
         /// the box and the log file.
         /// </summary>
         private void FormTools_Load(object sender, EventArgs e)
         {
             m_controller.SyncTips += new SyncTipsEventHandler(OnSyncTipsEvent);
+            m_controller.SyncChangesApplied += new SyncChangesAppliedEventHandler(OnSyncChangesAppliedEvent);
             // GetName().ToString() returns the full display name, including the version, culture
             // and public key token, not just the simple name.
             string strVer = System.Reflection.Assembly.GetExecutingAssembly().GetName().ToString();
