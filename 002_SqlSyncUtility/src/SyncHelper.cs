@@ -189,7 +189,7 @@ namespace SqlSyncUtility
         /// <summary>
         /// column_name → column_value of the ScopeTableHide rows of this scope and table.
         /// </summary>
-        private static Dictionary<string, string> GetHiddenColumns(DataTable hide, string scopename, string tablename)
+        internal static Dictionary<string, string> GetHiddenColumns(DataTable hide, string scopename, string tablename)
         {
             Dictionary<string, string> hidden = new Dictionary<string, string>();
             if (hide != null)

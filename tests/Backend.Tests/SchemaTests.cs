@@ -1,4 +1,6 @@
+using System.Collections.Generic;
 using System.Data;
+using System.Reflection;
 using DBHelper;
 using SqlSyncUtility;
 using Xunit;
@@ -61,6 +63,43 @@ namespace Backend.Tests
             Assert.NotEqual(ScopeFile.Absent, encoded);
             Assert.Equal(ScopeFile.Absent, DataHelper.DesDecode(encoded));
             Assert.Throws<System.FormatException>(() => DataHelper.DesDecode("not base64!"));
+        }
+    
+        [Fact]
+        public void TableScripts_SelectHiddenColumnsAsTheirValueAndQuoteNames()
+        {
+            TableSchema table = new TableSchema(ScopeFile.Absent, "Cust]omer");
+            ColumnSchema id = new ColumnSchema(table, Column("Id", "int identity"));
+            List<ColumnSchema> columns = new List<ColumnSchema>
+            {
+                id, new ColumnSchema(table, Column("Phone", "nvarchar", 20)), new ColumnSchema(table, Column("Full Name", "nvarchar", 50))
+            };
+            BindingFlags field = BindingFlags.NonPublic | BindingFlags.Instance;
+            typeof(TableSchema).GetField("m_PrimaryKeyColumns", field).SetValue(table, new List<ColumnSchema> { id });
+            typeof(TableSchema).GetField("m_UpdateColumns", field).SetValue(table, columns);
+
+            DataTable hide = new DataTable();
+            foreach (string c in new[] { "scope_name", "table_name", "column_name", "column_value" })
+                hide.Columns.Add(c);
+            hide.Rows.Add("Sales", "Cust]omer", "Phone", "it's");
+            hide.Rows.Add("Other", "Cust]omer", "Full Name", "x");
+            hide.Rows.Add("Sales", "Orders", "Full Name", "x");
+            Dictionary<string, string> tokens = SyncHelper.GetTableTokens(table, SyncHelper.GetHiddenColumns(hide, "Sales", "Cust]omer"));
+            tokens["Proc"] = "[p]";
+
+            string select = SyncHelper.Fill(ResourceScript.SelectChanges, tokens);
+            Assert.Contains("SELECT t.[Id], N'it''s' AS [Phone], c.[Full Name], t.sync_row_is_tombstone,", select);
+            Assert.Contains("FROM [Cust]]omer] c RIGHT JOIN [Cust]]omer_Tracking] t ON c.[Id] = t.[Id]", select);
+
+            string update = SyncHelper.Fill(ResourceScript.ApplyUpdate, tokens);
+            Assert.Contains("CREATE PROCEDURE [p] @Id int, @Phone nvarchar(20), @Full_Name nvarchar(50), @sync_min_timestamp bigint", update);
+            Assert.Contains("UPDATE c SET c.[Full Name] = @Full_Name", update);
+            Assert.DoesNotContain("[Phone] =", update);
+
+            string insert = SyncHelper.Fill(ResourceScript.ApplyInsert, tokens);
+            Assert.Contains("SET IDENTITY_INSERT [Cust]]omer] ON", insert);
+            Assert.Contains("INSERT INTO [Cust]]omer] ([Id], [Phone], [Full Name]) VALUES (@Id, @Phone, @Full_Name)", insert);
+            Assert.Contains("CREATE TABLE [Cust]]omer_Tracking] (\n    [Id] int NOT NULL,", SyncHelper.Fill(ResourceScript.CreateTracking, tokens).Replace("\r", ""));
         }
     }
 }
