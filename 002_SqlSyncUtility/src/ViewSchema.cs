@@ -23,8 +23,16 @@ namespace SqlSyncUtility
             m_FullName = row["TABLE_OWNER"].ToString() + "." + m_Name;
             LoadColumns();
         }
+        /// <summary>
+        /// The view's columns from sp_columns, which reads views as it reads tables.
+        /// </summary>
         void LoadColumns()
         {
+            TableSchema view = new TableSchema(m_Database.ConnectinString, m_Name);
+            foreach (DataRow row in SchemaHelper.sp_columns(m_Database.ConnectinString, m_Name).Tables[0].Rows)
+            {
+                m_Columns.Add(new ColumnSchema(view, row));
+            }
         }
         public List<ColumnSchema> Columns
         {

@@ -251,8 +251,8 @@ namespace SolteRex.Tools
 
         /// <summary>
         /// The tips and changes-applied handlers are subscribed before anything else, so messages the
-        /// controller raises during later actions reach the log box and the status strip. The two version lines are then written to both
-        /// the box and the log file.
+        /// controller raises during later actions reach the log box and the status strip. The two
+        /// version lines are then written to both the box and the log file.
         /// </summary>
         private void FormTools_Load(object sender, EventArgs e)
         {
