@@ -71,9 +71,11 @@ namespace System.Management
         private readonly ManagementPath m_Path;
         private readonly XElement m_Element;
 
+        /// <summary>
+        /// Binds lazily, as WMI does: the key is looked up only when a method is invoked.
+        /// </summary>
         public ManagementObject(ManagementScope scope, ManagementPath path, ObjectGetOptions options)
         {
-            scope.Connect();
             m_Path = path;
         }
 
