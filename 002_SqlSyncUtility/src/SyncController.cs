@@ -315,19 +315,9 @@ namespace SqlSyncUtility
             String LogMsg = "ClientInit start, 暂时禁止客户端所有表的外键约束...";
             LogHelper.Log(LogMsg);
             OnSyncTips(LogMsg);
-            // A failure here ends the init before anything was disabled, so nothing needs
-            // re-enabling.
-            try
-            {
-                SchemaHelper.ConstraintDisableAll(ClientConnectionString);
-            }
-            catch (Exception ex)
-            {
-                LogMsg = "禁止客户端所有表的外键约束出错,程序终止：\r\n\t" + ex.Message;
-                OnSyncTips("\t" + LogMsg);
-                LogHelper.Log(LogMsg);
-                return false;
-            }
+            // This call sits outside the try blocks, so an exception here propagates and nothing
+            // needs re-enabling.
+            SchemaHelper.ConstraintDisableAll(ClientConnectionString);
 
             try
             {

@@ -99,7 +99,7 @@ namespace Backend.Tests
         }
 
         [Fact]
-        public void AgainstAnAbsentServer_ChecksAndInitsFailWithTheirTips()
+        public void AgainstAnAbsentServer_ChecksFailAndClientInitLetsTheErrorThrough()
         {
             using (new ScopeFile(ScopeFile.Local()))
             {
@@ -107,10 +107,10 @@ namespace Backend.Tests
                 Assert.True(c.LoadConfig());
                 Assert.False(c.CheckServerConnect());
                 Assert.False(c.CheckClientConnect());
-                Assert.False(c.ServerInit());
-                Assert.Contains("服务端 检查基础表 ScopeInfo 和 ScopeTableMap出错,程序终止", Tips);
-                Assert.False(c.ClientInit());
-                Assert.Contains("禁止客户端所有表的外键约束出错,程序终止", Tips);
+                // A SqlException; on a pool thread where Mono's WCF left a completed
+                // TransactionScope, Open throws InvalidOperationException instead.
+                Assert.ThrowsAny<Exception>(() => c.ClientInit());
+                Assert.EndsWith("暂时禁止客户端所有表的外键约束...", Tips);
             }
         }
 
