@@ -129,7 +129,7 @@ namespace SqlSyncUtility
         /// <summary>
         /// Creates, where absent, the table's tracking table, triggers and procedures, then maps
         /// it to the scope; returns the rows that the mapping added. A table without a primary
-        /// key can't be tracked and throws.
+        /// key can't be tracked: nothing is created and 0 is returned.
         /// </summary>
         /// <param name="hide">scope.xml's ScopeTableHide, or null: the columns of this scope and
         /// table that the other side gets only as their protection value.</param>
@@ -137,7 +137,7 @@ namespace SqlSyncUtility
         {
             TableSchema table = new TableSchema(connStr, tablename);
             if (table.PrimaryKeyColumns.Count == 0)
-                throw new InvalidOperationException("表 " + tablename + " 没有主键，无法同步");
+                return 0;
 
             Dictionary<string, string> tokens = GetTableTokens(table, GetHiddenColumns(hide, scopename, tablename));
             using (SqlConnection conn = new SqlConnection(connStr))
@@ -292,20 +292,21 @@ namespace SqlSyncUtility
         #region Copy and sync
 
         /// <summary>
-        /// Empties the client table and fills it with the server's rows through bcp files in native
-        /// format; false, with what went wrong in the tips, where a step fails.
+        /// Exports the server's rows into a bcp file in native format, then empties the client
+        /// table and fills it from that file; an export that fails leaves the client's rows where
+        /// they were. False, with what went wrong in the tips, where a step fails.
         /// </summary>
         public static bool BcpCopy(string connServer, string connClient, string tablename, SyncControllerBase controller)
         {
             string file = Path.GetTempFileName();
             try
             {
-                SchemaHelper.ClearTableData(connClient, tablename);
-                Tips(controller, "清空客户端表：" + tablename);
-
                 string output = SchemaHelper.BcpExport(connServer, tablename, file);
                 Tips(controller, "bcp out：" + output.Trim());
                 if (!BcpSucceeded(output)) return false;
+
+                SchemaHelper.ClearTableData(connClient, tablename);
+                Tips(controller, "清空客户端表：" + tablename);
 
                 output = SchemaHelper.BcpImport(connClient, tablename, file);
                 Tips(controller, "bcp in：" + output.Trim());
