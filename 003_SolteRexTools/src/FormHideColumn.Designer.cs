@@ -2,8 +2,14 @@ namespace SolteRex.Tools
 {
     partial class FormHideColumn
     {
+        /// <summary>
+        /// 必需的设计器变量。
+        /// </summary>
         private System.ComponentModel.IContainer components = null;
 
+        /// <summary>
+        /// 清理所有正在使用的资源。
+        /// </summary>
         protected override void Dispose(bool disposing)
         {
             if (disposing && (components != null))
@@ -19,6 +25,7 @@ namespace SolteRex.Tools
             this.panelButtons = new System.Windows.Forms.FlowLayoutPanel();
             this.buttonCancel = new System.Windows.Forms.Button();
             this.buttonOK = new System.Windows.Forms.Button();
+            ((System.ComponentModel.ISupportInitialize)(this.gridHide)).BeginInit();
             this.panelButtons.SuspendLayout();
             this.SuspendLayout();
             // 
@@ -54,12 +61,15 @@ namespace SolteRex.Tools
             // 
             this.AcceptButton = this.buttonOK;
             this.CancelButton = this.buttonCancel;
+            this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 12F);
+            this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
             this.ClientSize = new System.Drawing.Size(640, 240);
             this.Controls.Add(this.gridHide);
             this.Controls.Add(this.panelButtons);
             this.Name = "FormHideColumn";
             this.StartPosition = System.Windows.Forms.FormStartPosition.CenterParent;
             this.Text = "隐藏字段配置";
+            ((System.ComponentModel.ISupportInitialize)(this.gridHide)).EndInit();
             this.panelButtons.ResumeLayout(false);
             this.ResumeLayout(false);
         }

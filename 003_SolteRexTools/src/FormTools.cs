@@ -234,19 +234,8 @@ namespace SolteRex.Tools
         /// </summary>
         private void About()
         {
-            using (Form about = new Form())
-            {
-                Label label = new Label();
-                label.Dock = DockStyle.Fill;
-                label.Padding = new Padding(12);
-                label.Text = "SolteRex.Tools\r\n\r\n" + System.Reflection.Assembly.GetExecutingAssembly().GetName().ToString()
-                    + "\r\n" + m_controller.GetVersion();
-                about.Controls.Add(label);
-                about.Text = "关于 SolteRex.Tools";
-                about.ClientSize = new System.Drawing.Size(560, 120);
-                about.StartPosition = FormStartPosition.CenterParent;
-                about.ShowDialog(this);
-            }
+            MessageBox.Show(this, "SolteRex.Tools\r\n\r\n" + System.Reflection.Assembly.GetExecutingAssembly().GetName().ToString()
+                + "\r\n" + m_controller.GetVersion(), "关于");
         }
 
         /// <summary>
