@@ -18,9 +18,19 @@ namespace Backend.Tests
         }
 
         /// <summary>
-        /// Waits for the writer thread to put text into the file, and returns the file's text.
+        /// The length of the file now, so that a test reads only what it writes after this.
         /// </summary>
-        public static string WaitForLog(string name, string text)
+        public static long LogLength(string name)
+        {
+            FileInfo file = new FileInfo(LogFile(name));
+            return file.Exists ? file.Length : 0;
+        }
+
+        /// <summary>
+        /// Waits for the writer thread to put text into the file after its first from bytes, and
+        /// returns the file's text from there.
+        /// </summary>
+        public static string WaitForLog(string name, string text, long from = 0)
         {
             string content = "";
             for (int i = 0; i < 100 && content.IndexOf(text, StringComparison.Ordinal) < 0; i++)
@@ -28,8 +38,12 @@ namespace Backend.Tests
                 Thread.Sleep(50);
                 string file = LogFile(name);
                 if (File.Exists(file))
-                    using (StreamReader r = new StreamReader(new FileStream(file, FileMode.Open, FileAccess.Read, FileShare.ReadWrite)))
+                    using (FileStream stream = new FileStream(file, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
+                    using (StreamReader r = new StreamReader(stream))
+                    {
+                        stream.Seek(from, SeekOrigin.Begin);
                         content = r.ReadToEnd();
+                    }
             }
             return content;
         }

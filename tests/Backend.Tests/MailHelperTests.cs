@@ -1,5 +1,7 @@
+using System.Configuration;
 using System.IO;
 using System.Net;
+using System.Net.Configuration;
 using System.Net.Sockets;
 using System.Threading.Tasks;
 using MyHelper;
@@ -10,11 +12,12 @@ namespace Backend.Tests
     public class MailHelperTests
     {
         /// <summary>
-        /// Answers one SMTP session on a free port of this machine and gives what the client sent.
+        /// Answers one SMTP session on that port of this machine, or on a free one where port is
+        /// 0, and gives what the client sent.
         /// </summary>
-        static Task<string> ReceiveOneMail(out int port)
+        static Task<string> ReceiveOneMail(ref int port)
         {
-            TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
+            TcpListener listener = new TcpListener(IPAddress.Loopback, port);
             listener.Start();
             port = ((IPEndPoint)listener.LocalEndpoint).Port;
             return Task.Run(() =>
@@ -43,13 +46,8 @@ namespace Backend.Tests
             });
         }
 
-        [Fact]
-        public void SendMailText_DeliversToTheServerOnThatPort()
+        static void AssertDelivered(Task<string> mail)
         {
-            int port;
-            Task<string> mail = ReceiveOneMail(out port);
-            Assert.True(MailHelper.SendMailText("from@example.com", "to@example.com", "Subject", "Body",
-                "127.0.0.1", port, true, "user", "pass", "Sender"));
             Assert.True(mail.Wait(10000));
             Assert.Contains("MAIL FROM:<from@example.com>", mail.Result);
             Assert.Contains("RCPT TO:<to@example.com>", mail.Result);
@@ -57,13 +55,33 @@ namespace Backend.Tests
         }
 
         [Fact]
+        public void SendMailText_DeliversToTheServerOnThatPort()
+        {
+            int port = 0;
+            Task<string> mail = ReceiveOneMail(ref port);
+            Assert.True(MailHelper.SendMailText("from@example.com", "to@example.com", "Subject", "Body",
+                "127.0.0.1", port, true, "user", "pass", "Sender"));
+            AssertDelivered(mail);
+        }
+
+        [Fact]
+        public void SendMailText_WithoutAPortDeliversToTheConfiguredPort()
+        {
+            SmtpSection smtp = (SmtpSection)ConfigurationManager.GetSection("system.net/mailSettings/smtp");
+            int port = smtp.Network.Port;
+            Task<string> mail = ReceiveOneMail(ref port);
+            Assert.True(MailHelper.SendMailText("from@example.com", "to@example.com", "Subject", "Body",
+                "127.0.0.1", true, "user", "pass", "Sender"));
+            AssertDelivered(mail);
+        }
+
+        [Fact]
         public void SendMailText_ToAClosedPortIsFalseAndLogged()
         {
+            long from = LogHelperTests.LogLength(MyConst.LOG_NAME_DEFAULT);
             Assert.False(MailHelper.SendMailText("from@example.com", "to@example.com", "Subject", "Body",
                 "127.0.0.1", 1, true, "user", "pass", "Sender"));
-            Assert.False(MailHelper.SendMailText("from@example.com", "to@example.com", "Subject", "Body",
-                "127.0.0.1", true, "user", "pass", "Sender"));
-            Assert.Contains("SendMail Error:", LogHelperTests.WaitForLog(MyConst.LOG_NAME_DEFAULT, "SendMail Error:"));
+            Assert.Contains("SendMail Error:", LogHelperTests.WaitForLog(MyConst.LOG_NAME_DEFAULT, "SendMail Error:", from));
         }
     }
 }

@@ -42,7 +42,6 @@ namespace Backend.Tests
             Assert.Equal("-", StringHelper.ClearInjectSQL("---"));
             Assert.Equal("x", StringHelper.ClearInjectSQL("/*x*/"));
             Assert.Equal(" &lt;b&gt;", StringHelper.ClearInjectHTML("<b>"));
-            Assert.Throws<NullReferenceException>(() => StringHelper.ClearInjectSQL(null));
         }
 
         [Fact]

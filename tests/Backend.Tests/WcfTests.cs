@@ -18,6 +18,7 @@ namespace Backend.Tests
         [Fact]
         public void HostsFromConfiguration_AnswerTheClientsOverLoopback()
         {
+            long from = LogHelperTests.LogLength(MyConst.LOG_NAME_DEFAULT);
             WcfHostCollections hosts = new WcfHostCollections();
             hosts.Start();
             try
@@ -42,7 +43,7 @@ namespace Backend.Tests
             {
                 hosts.Stop();
             }
-            string log = LogHelperTests.WaitForLog(MyConst.LOG_NAME_DEFAULT, "WcfControllerStandIn Closed.");
+            string log = LogHelperTests.WaitForLog(MyConst.LOG_NAME_DEFAULT, "WcfControllerStandIn Closed.", from);
             Assert.Contains("ServiceControllerStandIn Opened.", log);
             Assert.Contains("\tEndpoint : http://127.0.0.1:18731/ServiceController", log);
             Assert.Contains("ServiceController stand-in: Reboot asked", log);
