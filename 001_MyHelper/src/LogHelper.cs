@@ -7,6 +7,7 @@ using System;
 using System.Linq;
 using System.Text;
 using System.IO;
+using System.Threading;
 
 namespace MyHelper
 {
@@ -25,7 +26,8 @@ namespace MyHelper
                     string m = AppDomain.CurrentDomain.FriendlyName;
                     string strLogRoot = Path.Combine(s, m + ".log");
 
-                    m_log = new MyLog(strLogRoot);
+                    // Only the first of callers that get here at once sets the instance.
+                    Interlocked.CompareExchange(ref m_log, new MyLog(strLogRoot), null);
                 }
                 return m_log;
             }

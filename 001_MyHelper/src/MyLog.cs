@@ -1,8 +1,9 @@
 /*
  * Queues log entries from any thread and writes them on one background thread. Log enqueues under
- * the queue lock, starts the thread on first use and signals an AutoResetEvent; the thread wakes,
- * drains the queue and passes each entry to a MyLogFile kept per log name. Close stops the thread,
- * then closes the files and discards entries still queued.
+ * the queue lock, starts the thread on first use (and again after Close) and signals an
+ * AutoResetEvent; the thread wakes, drains the queue and passes each entry to a MyLogFile kept per
+ * log name. Close lets the thread write what is queued and stop, then closes the files and
+ * discards entries queued after that.
  */
 using System;
 using System.Collections.Generic;
@@ -30,13 +31,19 @@ namespace MyHelper
 
         private void StartThread()
         {
-            if (m_thread == null)
+            // Under the queue's lock, so that callers logging at once start one thread; a log
+            // that was closed runs again.
+            lock (m_queue.SyncRoot)
             {
-                m_thread = new Thread(ThreadLog);
-                // Background thread, so it does not keep the process alive if Close is never
-                // called.
-                m_thread.IsBackground = true;
-                m_thread.Start(this);
+                if (m_thread == null)
+                {
+                    m_running = true;
+                    m_thread = new Thread(ThreadLog);
+                    // Background thread, so it does not keep the process alive if Close is never
+                    // called.
+                    m_thread.IsBackground = true;
+                    m_thread.Start(this);
+                }
             }
         }
 
@@ -60,17 +67,19 @@ namespace MyHelper
 
         public void EndThread()
         {
-            if (m_thread != null)
+            // The thread clears m_thread as it leaves, so the field is read once.
+            Thread thread = m_thread;
+            if (thread != null)
             {
                 m_running = false;
                 m_event.Set();
-                if (m_thread != null)
+                if (thread != null)
                 {
                     // Waits up to five seconds for the thread to leave its loop before aborting
                     // it.
-                    if (!m_thread.Join(5000))
+                    if (!thread.Join(5000))
                     {
-                        m_thread.Abort();
+                        thread.Abort();
                     }
                     m_thread = null;
                 }
@@ -93,8 +102,8 @@ namespace MyHelper
                 // signal.
                 if (log.m_event.WaitOne())
                 {
-                    // Re-checked after waking so the signal sent by EndThread ends the loop
-                    // without writing.
+                    // Re-checked after waking so the signal sent by EndThread ends the loop; what
+                    // is still queued then is written below.
                     if (log.m_running)
                     {
                         obj = log.GetLogObject();
@@ -106,6 +115,9 @@ namespace MyHelper
                     }
                 }
             }
+            // Entries queued before Close are written before the thread ends.
+            for (obj = log.GetLogObject(); obj != null; obj = log.GetLogObject())
+                log.WriteLog(obj);
             log.m_thread = null;
             Debug.WriteLine("log thread exit");
         }

@@ -75,13 +75,41 @@ namespace Backend.Tests
             MyLog log = new MyLog(root);
             log.Log("close", "", "", "last entry");
             string file = Path.Combine(root, DateTime.Now.ToString("yyyyMM"), "close" + DateTime.Now.ToString("yyyyMMdd") + ".log");
-            for (int i = 0; i < 100 && !(File.Exists(file) && new FileInfo(file).Length > 0); i++)
-                Thread.Sleep(50);
+            // Closed at once: what was logged before is written all the same.
             log.Close();
 
             string[] lines = File.ReadAllLines(file);
             Assert.EndsWith("\tlast entry", lines[0]);
             Assert.EndsWith("\t----\tLog Close", lines[lines.Length - 1]);
+            Directory.Delete(root, true);
+        }
+        [Fact]
+        public void MyLog_FirstEntriesFromManyThreadsAreAllWritten()
+        {
+            string root = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
+            string file = Path.Combine(root, DateTime.Now.ToString("yyyyMM"), "race" + DateTime.Now.ToString("yyyyMMdd") + ".log");
+            for (int round = 0; round < 50; round++)
+            {
+                MyLog log = new MyLog(root);
+                Barrier barrier = new Barrier(8);
+                Thread[] threads = new Thread[8];
+                for (int i = 0; i < threads.Length; i++)
+                {
+                    threads[i] = new Thread(() => { barrier.SignalAndWait(); log.Log("race", "", "", "entry"); });
+                    threads[i].Start();
+                }
+                foreach (Thread t in threads) t.Join();
+                int entries = 0;
+                for (int i = 0; i < 40 && entries < 8 * (round + 1); i++)
+                {
+                    Thread.Sleep(50);
+                    if (File.Exists(file))
+                        using (FileStream stream = new FileStream(file, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
+                            entries = new StreamReader(stream).ReadToEnd().Split(new[] { "\tentry" }, StringSplitOptions.None).Length - 1;
+                }
+                log.Close();
+                Assert.Equal(8 * (round + 1), entries);
+            }
             Directory.Delete(root, true);
         }
     }
