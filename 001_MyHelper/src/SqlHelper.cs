@@ -5,6 +5,7 @@
  * one for display with the password hidden.
  */
 using System;
+using System.Data.Common;
 using System.Data.SqlClient;
 using System.Text;
 
@@ -159,14 +160,19 @@ namespace MyHelper
 	    {
             // Integrated security ignores strUser and strPass. Otherwise the
             // server/database/uid/pwd keywords are used, which SqlConnectionStringBuilder also
-            // accepts, and each value is inserted as given.
+            // accepts; there a value holding a separator or quote is quoted, as the builder does.
             if (bIntegrated == true )
             {
                 return string.Format("Data Source={0};Initial Catalog={1};Integrated Security=True", strIP, strDB);
             }
             else
             {
-                return string.Format("server={0};database={1};uid={2};pwd={3};", strIP, strDB, strUser, strPass);
+                StringBuilder sb = new StringBuilder();
+                DbConnectionStringBuilder.AppendKeyValuePair(sb, "server", strIP);
+                DbConnectionStringBuilder.AppendKeyValuePair(sb, "database", strDB);
+                DbConnectionStringBuilder.AppendKeyValuePair(sb, "uid", strUser);
+                DbConnectionStringBuilder.AppendKeyValuePair(sb, "pwd", strPass);
+                return sb.Append(";").ToString();
             }
 	    }
 

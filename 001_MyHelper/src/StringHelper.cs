@@ -261,13 +261,19 @@ namespace MyHelper
         /// <returns>过滤危险字符后的字符串</returns>
         static public string ClearInjectSQL(string strVal)
         {
-            string s;
-            // Each Replace is a single pass applied in this order, so "a'--b" becomes "ab" while
-            // "---" leaves "-"; a null argument throws.
-            s = strVal.Replace("--", "");
-            s = s.Replace("/*", "");
-            s = s.Replace("*/", "");
-            s = s.Replace("'", "");
+            string s = strVal;
+            string before;
+            // The passes repeat until nothing is removed, as a removal can join two pieces into a
+            // new "--" ("-/**/-"); so "a'--b" becomes "ab" while "---" leaves "-"; a null
+            // argument throws.
+            do
+            {
+                before = s;
+                s = s.Replace("--", "");
+                s = s.Replace("/*", "");
+                s = s.Replace("*/", "");
+                s = s.Replace("'", "");
+            } while (s != before);
             return s;
         }
 
@@ -280,7 +286,7 @@ namespace MyHelper
         {
             string str;
             // Null input throws; ampersands and quotes are left as they are.
-            str = strSource.Replace("<", " &lt;");
+            str = strSource.Replace("<", "&lt;");
             str = str.Replace(">", "&gt;");
             return str;
         }
@@ -368,11 +374,11 @@ namespace MyHelper
                     int n = strURL.IndexOf(':');
                     if (n > 0)
                     {
-                        n += 3;
+                        n = Math.Min(n + 3, strURL.Length);
                         n = strURL.IndexOf('/', n);
                         if (n > 0)
                         {
-                            strHost = strURL.Substring(0, n);
+                            strHost = strURL.Substring(0, n + 1);
                         }
                         else
                         {

@@ -43,6 +43,8 @@ namespace Backend.Tests
                 SqlHelper.BuildConnectionString(true, "srv", "db", "u", "p"));
             string sql = SqlHelper.BuildConnectionString(false, "srv", "db", "u", "secret");
             Assert.Equal("server=srv;database=db;uid=u;pwd=secret;", sql);
+            SqlConnectionStringBuilder built = new SqlConnectionStringBuilder(SqlHelper.BuildConnectionString(false, "srv", "db", "u", "pa;ss"));
+            Assert.Equal("pa;ss", built.Password);
 
             string shown = SqlHelper.GetConnectStringWithoutPass(sql);
             Assert.Equal("Data Source=srv;Initial Catalog=db;Integrated Security=False;User ID=u;Password=*", shown);

@@ -41,7 +41,9 @@ namespace Backend.Tests
             Assert.Equal("ab", StringHelper.ClearInjectSQL("a'--b"));
             Assert.Equal("-", StringHelper.ClearInjectSQL("---"));
             Assert.Equal("x", StringHelper.ClearInjectSQL("/*x*/"));
-            Assert.Equal(" &lt;b&gt;", StringHelper.ClearInjectHTML("<b>"));
+            // What one removal joins, the next pass removes too.
+            Assert.Equal("", StringHelper.ClearInjectSQL("-/**/-"));
+            Assert.Equal("&lt;b&gt;", StringHelper.ClearInjectHTML("<b>"));
         }
 
         [Fact]
@@ -65,7 +67,7 @@ namespace Backend.Tests
         [Fact]
         public void GetUrlHostPart_CutsAfterTheHost()
         {
-            Assert.Equal("http://host:8080", StringHelper.GetUrlHostPart("http://host:8080/a/b"));
+            Assert.Equal("http://host:8080/", StringHelper.GetUrlHostPart("http://host:8080/a/b"));
             Assert.Equal("http://host", StringHelper.GetUrlHostPart("http://host"));
             Assert.Equal("http://127.0.0.1/", StringHelper.GetUrlHostPart("abc"));
         }
