@@ -72,6 +72,11 @@ namespace MyHelper
             {
                 LogHelper.Log("SendMail Error:" + ex.Message);
             }
+            finally
+            {
+                msg.Dispose();
+                client.Dispose();
+            }
             return bSendOK;
         }
 
@@ -124,6 +129,11 @@ namespace MyHelper
             catch (Exception ex)
             {
                 LogHelper.Log("SendMail Error:" + ex.Message);
+            }
+            finally
+            {
+                msg.Dispose();
+                client.Dispose();
             }
             return bSendOK;
         }

@@ -27,13 +27,15 @@ namespace MyHelper.WCF
 
         public virtual void Stop()
         {
-            // Only hosts that are Opened or Opening are closed; hosts in any other state are just
-            // dropped when the list is cleared below.
+            // Hosts that are Opened or Opening are closed and faulted ones aborted; hosts in any
+            // other state are just dropped when the list is cleared below.
             foreach (ServiceHost h in m_hosts)
             {
                 if (h.State == CommunicationState.Opened
                     || h.State == CommunicationState.Opening)
                     h.Close();
+                else if (h.State == CommunicationState.Faulted)
+                    h.Abort();
             }
             m_hosts.Clear();
         }
