@@ -448,18 +448,14 @@ namespace SqlSyncUtility
         public static string BcpExport(string connString, string strTable, string bcpfile)
         {
             SqlConnectionStringBuilder builder = new SqlConnectionStringBuilder(connString);
-            string arguments = "{0}.dbo.{1} out {2} -N -S {3} -U {4} -P {5}";
-            arguments = string.Format(arguments, builder.InitialCatalog, strTable,
-                      bcpfile, builder.DataSource, builder.UserID, builder.Password);
-            return PathHelper.CallShellCommand("bcp", arguments);
+            return PathHelper.CallShellCommand("bcp", builder.InitialCatalog + ".dbo." + strTable, "out",
+                      bcpfile, "-N", "-S", builder.DataSource, "-U", builder.UserID, "-P", builder.Password);
         }
         public static string BcpImport(string connString, string strTable, string bcpfile)
         {
             SqlConnectionStringBuilder builder = new SqlConnectionStringBuilder(connString);
-            string arguments = "{0}.dbo.{1} in {2} -N -S {3} -U {4} -P {5}";
-            arguments = string.Format(arguments, builder.InitialCatalog, strTable,
-                      bcpfile, builder.DataSource, builder.UserID, builder.Password);
-            return PathHelper.CallShellCommand("bcp", arguments);
+            return PathHelper.CallShellCommand("bcp", builder.InitialCatalog + ".dbo." + strTable, "in",
+                      bcpfile, "-N", "-S", builder.DataSource, "-U", builder.UserID, "-P", builder.Password);
         }
         public static void ConstraintDisableAll(string connString)
         {

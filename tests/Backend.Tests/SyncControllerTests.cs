@@ -121,5 +121,27 @@ namespace Backend.Tests
             Assert.False(SyncHelper.BcpCopy(ScopeFile.Absent, ScopeFile.Absent, "Customer", c));
             Assert.Contains("\tBcpCopy Customer 出错", Tips);
         }
+
+        [Fact]
+        public void BcpExport_PassesATableNameWithASpaceAsOneArgument()
+        {
+            // A bcp of this test's on the PATH that prints each argument on a line of its own.
+            string dir = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dir);
+            File.WriteAllText(Path.Combine(dir, "bcp"), "#!/bin/sh\nprintf '%s\\n' \"$@\"\n");
+            System.Diagnostics.Process.Start("chmod", "+x " + Path.Combine(dir, "bcp")).WaitForExit();
+            string path = Environment.GetEnvironmentVariable("PATH");
+            Environment.SetEnvironmentVariable("PATH", dir + ":" + path);
+            try
+            {
+                Assert.Equal(new[] { "db.dbo.Order Line", "out", "/tmp/a b.bcp", "-N", "-S", "127.0.0.1,1", "-U", "sa", "-P", "pw" },
+                    SchemaHelper.BcpExport(ScopeFile.Absent, "Order Line", "/tmp/a b.bcp").TrimEnd('\n').Split('\n'));
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("PATH", path);
+                Directory.Delete(dir, true);
+            }
+        }
     }
 }
