@@ -10,12 +10,11 @@ namespace SqlSyncUtility
     public static class ResourceScript
     {
         /// <summary>
-        /// The type name of one column, as datatypename; [tablenameRaw] and [columnname] are
-        /// replaced by the caller.
+        /// The type name of one column, as datatypename, of the table @table_name.
         /// </summary>
         public const string SqlGetColumnDataType =
 @"SELECT t.name AS datatypename FROM syscolumns c JOIN systypes t ON c.xusertype = t.xusertype
-WHERE c.id = OBJECT_ID(N'[tablenameRaw]') AND c.name = N'[columnname]'";
+WHERE c.id = OBJECT_ID(@table_name) AND c.name = @column_name";
 
         public const string ObjectExists = "SELECT OBJECT_ID(@name)";
 

@@ -58,8 +58,8 @@ namespace SqlSyncUtility
         }
         public static int ExecuteNonQuery(string connString, string strSQL)
         {
-            SqlConnection conn = new SqlConnection(connString);
-            return ExecuteNonQuery(conn, strSQL);
+            using (SqlConnection conn = new SqlConnection(connString))
+                return ExecuteNonQuery(conn, strSQL);
         }
         public static int ExecuteNonQuery(SqlConnection conn, string strSQL, SqlParameter[] paras)
         {
@@ -70,8 +70,8 @@ namespace SqlSyncUtility
         }
         public static int ExecuteNonQuery(string connString, string strSQL, SqlParameter[] paras)
         {
-            SqlConnection conn = new SqlConnection(connString);
-            return ExecuteNonQuery(conn, strSQL, paras);
+            using (SqlConnection conn = new SqlConnection(connString))
+                return ExecuteNonQuery(conn, strSQL, paras);
         }
 
         public static object ExecuteScalar(SqlConnection conn, string strSQL)
@@ -82,8 +82,8 @@ namespace SqlSyncUtility
         }
         public static object ExecuteScalar(string connString, string strSQL)
         {
-            SqlConnection conn = new SqlConnection(connString);
-            return ExecuteScalar(conn, strSQL);
+            using (SqlConnection conn = new SqlConnection(connString))
+                return ExecuteScalar(conn, strSQL);
         }
         public static object ExecuteScalar(SqlConnection conn, string strSQL, SqlParameter[] paras)
         {
@@ -94,8 +94,8 @@ namespace SqlSyncUtility
         }
         public static object ExecuteScalar(string connString, string strSQL, SqlParameter[] paras)
         {
-            SqlConnection conn = new SqlConnection(connString);
-            return ExecuteScalar(conn, strSQL, paras);
+            using (SqlConnection conn = new SqlConnection(connString))
+                return ExecuteScalar(conn, strSQL, paras);
         }
 
         public static bool ExistsTable(string connString, string tableName)
@@ -325,10 +325,12 @@ namespace SqlSyncUtility
         }
         public static SqlDbType GetTableColumnSqlDbType(string connString, string tabname, string colname)
         {
-            string sqlQuery = ResourceScript.SqlGetColumnDataType.Replace("[tablenameRaw]", tabname);
-            sqlQuery = sqlQuery.Replace("[columnname]", colname);
+            string sqlQuery = ResourceScript.SqlGetColumnDataType;
+            SqlParameter[] paras = new SqlParameter[] {
+                new SqlParameter("@table_name", SqlDbType.NVarChar, 776) { Value = (object)tabname ?? DBNull.Value },
+                new SqlParameter("@column_name", SqlDbType.NVarChar, 128) { Value = (object)colname ?? DBNull.Value } };
 
-            DataSet ds = ExecuteDataset(connString, sqlQuery);
+            DataSet ds = ExecuteDataset(connString, sqlQuery, paras);
             if (ds.Tables[0].Rows.Count > 0)
             {
                 switch (ds.Tables[0].Rows[0]["datatypename"].ToString().Trim().ToLower())
