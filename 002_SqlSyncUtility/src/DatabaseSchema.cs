@@ -1,7 +1,7 @@
 /*
  * Holds one connection string and the SqlConnection built from it. It lazily loads the database's
  * tables, views and stored procedures through SchemaHelper the first time each list is read, then
- * caches them. Each loaded item receives this object as its database.
+ * caches each list once it is whole. Each loaded item receives this object as its database.
  */
 using System.Collections.Generic;
 using System.Data;
@@ -49,12 +49,10 @@ namespace SqlSyncUtility
         {
             get
             {
-                // The list is assigned before LoadTables runs because LoadTables adds through this
-                // property. Without that assignment, the getter would recurse without end; the
-                // same holds for Views and Commands.
+                // LoadTables sets the list only once it is whole, so a read that fails leaves it
+                // unset and the next read loads again; the same holds for Views and Commands.
                 if (m_Tables == null)
                 {
-                    m_Tables = new List<TableSchema>();
                     LoadTables();
                 }
 
@@ -68,7 +66,6 @@ namespace SqlSyncUtility
             {
                 if (m_Views == null)
                 {
-                    m_Views = new List<ViewSchema>();
                     LoadViews();
                 }
 
@@ -82,7 +79,6 @@ namespace SqlSyncUtility
             {
                 if (m_Commands == null)
                 {
-                    m_Commands = new List<CommandSchema>();
                     LoadCommands();
                 }
 
@@ -95,31 +91,37 @@ namespace SqlSyncUtility
             // Only the first table of the returned DataSet is read, and each row becomes one
             // TableSchema in row order.
             DataSet tableSet = SchemaHelper.GetTables(this.SqlConnection);
+            List<TableSchema> tables = new List<TableSchema>();
             foreach (DataRow dr in tableSet.Tables[0].Rows)
             {
                 TableSchema oTableSchema = new TableSchema(this, dr);
-                this.Tables.Add(oTableSchema);
+                tables.Add(oTableSchema);
             }
+            m_Tables = tables;
         }
 
         private void LoadViews()
         {
             DataSet tableSet = SchemaHelper.GetViews(this.SqlConnection);
+            List<ViewSchema> views = new List<ViewSchema>();
             foreach (DataRow dr in tableSet.Tables[0].Rows)
             {
                 ViewSchema oViewSchema = new ViewSchema(this, dr);
-                this.Views.Add(oViewSchema);
+                views.Add(oViewSchema);
             }
+            m_Views = views;
         }
 
         private void LoadCommands()
         {
             DataSet tableSet = SchemaHelper.GetCommands(this.SqlConnection);
+            List<CommandSchema> commands = new List<CommandSchema>();
             foreach (DataRow dr in tableSet.Tables[0].Rows)
             {
                 CommandSchema oViewSchema = new CommandSchema(this, dr);
-                this.Commands.Add(oViewSchema);
+                commands.Add(oViewSchema);
             }
+            m_Commands = commands;
         }
     }
 }

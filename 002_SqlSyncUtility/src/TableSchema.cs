@@ -59,15 +59,17 @@ namespace SqlSyncUtility
         private void LoadColumns()
         {
             string connStr = m_Database.ConnectinString;
+            // Both queries answer before the lists are set, so a failed read is not kept.
+            DataTable columns = SchemaHelper.sp_columns(connStr, m_Name).Tables[0];
+            DataTable keys = SchemaHelper.sp_pkeys(connStr, m_Name).Tables[0];
             m_UpdateColumns = new List<ColumnSchema>();
             m_PrimaryKeyColumns = new List<ColumnSchema>();
 
-            DataTable columns = SchemaHelper.sp_columns(connStr, m_Name).Tables[0];
             foreach (DataRow row in columns.Rows)
             {
                 m_UpdateColumns.Add(new ColumnSchema(this, row));
             }
-            foreach (DataRow key in SchemaHelper.sp_pkeys(connStr, m_Name).Tables[0].Rows)
+            foreach (DataRow key in keys.Rows)
             {
                 foreach (ColumnSchema c in m_UpdateColumns)
                 {

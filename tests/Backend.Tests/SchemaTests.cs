@@ -41,6 +41,18 @@ namespace Backend.Tests
         }
 
         [Fact]
+        public void SchemaLists_ThatFailedToLoadAreReadAgain()
+        {
+            // The second read must ask the server again rather than give an empty list.
+            DatabaseSchema db = new DatabaseSchema(ScopeFile.Absent);
+            Assert.ThrowsAny<System.Exception>(() => db.Tables);
+            Assert.ThrowsAny<System.Exception>(() => db.Tables);
+            TableSchema table = new TableSchema(ScopeFile.Absent, "Order Line");
+            Assert.ThrowsAny<System.Exception>(() => table.PrimaryKeyColumns);
+            Assert.ThrowsAny<System.Exception>(() => table.UpdateColumns);
+        }
+
+        [Fact]
         public void PowerBuilderPasswords_AreReversedHexEndingInZeros()
         {
             Assert.Equal("cba", SyncHelper.DecodePowerBuilderPassword("61626300"));
