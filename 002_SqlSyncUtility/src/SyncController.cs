@@ -453,8 +453,9 @@ namespace SqlSyncUtility
 
         /// <summary>
         /// Unlike SyncDownload, this method leaves client constraints alone and has no try block.
-        /// An exception from SyncHelper.Sync leaves the method and skips the remaining scopes. When
-        /// the loop finishes, it returns true.
+        /// An exception from SyncHelper.Sync leaves the method and skips the remaining scopes; a
+        /// scope that it could not run is shown and passed over, as there. When the loop
+        /// finishes, it returns true.
         /// </summary>
         public override bool SyncUpload()
         {
@@ -480,6 +481,15 @@ namespace SqlSyncUtility
                 SyncOperationStatistics syncStats = SyncHelper.Sync(
                     ServerConnectionString, ClientConnectionString, vScopeName,
                     SyncDirectionOrder.Upload, this);
+
+                if (syncStats == null)
+                {
+                    LogMsg = "\tSyncHelper.Sync 执行返回空，可能服务器存储过程版本不正确" +
+                        "\r\n\t服务器版本：" + SyncHelper.GetSyncProcedureVer(ServerConnectionString) +
+                        "\r\n\tSqlSyncUtility:" + 1810;
+                    OnSyncTips(LogMsg);
+                    continue;
+                }
 
                 StringBuilder sb = new StringBuilder("Sync Statistics:\r\n");
                 sb.AppendFormat("\t同步作用域:{0}\r\n", vScopeName);
