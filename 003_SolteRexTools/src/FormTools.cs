@@ -276,7 +276,7 @@ namespace SolteRex.Tools
         private void OnSyncChangesAppliedEvent(Object sender, SyncTipsEventArgs e)
         {
             nCount++;
-            statusStrip1.Text = "Transaction Count:" + nCount.ToString();
+            toolStripStatusLabel1.Text = "Transaction Count:" + nCount.ToString();
             statusStrip1.Refresh();
             MyHelper.LogHelper.Log("ChangesApplied:" + nCount.ToString());
         }
@@ -326,10 +326,12 @@ namespace SolteRex.Tools
         /// </summary>
         private void Config()
         {
-            FormConfig form = new FormConfig();
-            if (form.ShowDialog() == DialogResult.OK)
+            using (FormConfig form = new FormConfig())
             {
-                LoadConfig();
+                if (form.ShowDialog() == DialogResult.OK)
+                {
+                    LoadConfig();
+                }
             }
         }
 
@@ -342,14 +344,16 @@ namespace SolteRex.Tools
         {
             // This dialog is shown with the main form as its owner, which keeps it above the main
             // window.
-            FormHideColumn form = new FormHideColumn();
-            if (form.ShowDialog(this) == DialogResult.OK)
+            using (FormHideColumn form = new FormHideColumn())
             {
-                // After a reload, the message tells the operator that new hidden-column protection
-                // values take effect only after both server and client are cleared and then
-                // initialized again.
-                LoadConfig();
-                TipsLine("已经更新数据表隐藏字段保护值，如果已经进行初始化，\r\n\t请在服务端和客户端都进行清除后，再分别重新初始化，以便使字段隐藏生效！");
+                if (form.ShowDialog(this) == DialogResult.OK)
+                {
+                    // After a reload, the message tells the operator that new hidden-column protection
+                    // values take effect only after both server and client are cleared and then
+                    // initialized again.
+                    LoadConfig();
+                    TipsLine("已经更新数据表隐藏字段保护值，如果已经进行初始化，\r\n\t请在服务端和客户端都进行清除后，再分别重新初始化，以便使字段隐藏生效！");
+                }
             }
         }
     }

@@ -110,7 +110,7 @@ namespace Backend.Tests
                     .GetValue(form);
                 controller.OnSyncChangesApplied(controller, null);
                 controller.OnSyncChangesApplied(controller, null);
-                Assert.Equal("Transaction Count:2", Find<StatusStrip>(form, "statusStrip1").Text);
+                Assert.Equal("Transaction Count:2", Find<StatusStrip>(form, "statusStrip1").Items["toolStripStatusLabel1"].Text);
             }
         }
 
