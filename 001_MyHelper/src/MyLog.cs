@@ -73,16 +73,13 @@ namespace MyHelper
             {
                 m_running = false;
                 m_event.Set();
-                if (thread != null)
+                // Waits up to five seconds for the thread to leave its loop before aborting
+                // it.
+                if (!thread.Join(5000))
                 {
-                    // Waits up to five seconds for the thread to leave its loop before aborting
-                    // it.
-                    if (!thread.Join(5000))
-                    {
-                        thread.Abort();
-                    }
-                    m_thread = null;
+                    thread.Abort();
                 }
+                m_thread = null;
             }
         }
 
