@@ -83,9 +83,12 @@ namespace Backend.Tests
             Assert.EndsWith("\t----\tLog Close", lines[lines.Length - 1]);
             Directory.Delete(root, true);
         }
+
         [Fact]
         public void MyLog_FirstEntriesFromManyThreadsAreAllWritten()
         {
+            // Eight threads make the first entries of a new log at once, fifty times over: a
+            // second writer thread would open the file again and lose entries.
             string root = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
             string file = Path.Combine(root, DateTime.Now.ToString("yyyyMM"), "race" + DateTime.Now.ToString("yyyyMMdd") + ".log");
             for (int round = 0; round < 50; round++)
