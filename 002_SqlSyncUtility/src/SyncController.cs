@@ -416,7 +416,7 @@ namespace SqlSyncUtility
                     {
                         LogMsg = "\tSyncHelper.Sync 执行返回空，可能服务器存储过程版本不正确" +
                             "\r\n\t服务器版本：" + SyncHelper.GetSyncProcedureVer(ServerConnectionString) +
-                            "\r\n\tSqlSyncUtility:" + 1810;
+                            "\r\n\tSqlSyncUtility:" + SyncHelper.SyncProcedureVer;
                         OnSyncTips(LogMsg);
                         continue;
                     }
@@ -486,7 +486,7 @@ namespace SqlSyncUtility
                 {
                     LogMsg = "\tSyncHelper.Sync 执行返回空，可能服务器存储过程版本不正确" +
                         "\r\n\t服务器版本：" + SyncHelper.GetSyncProcedureVer(ServerConnectionString) +
-                        "\r\n\tSqlSyncUtility:" + 1810;
+                        "\r\n\tSqlSyncUtility:" + SyncHelper.SyncProcedureVer;
                     OnSyncTips(LogMsg);
                     continue;
                 }
