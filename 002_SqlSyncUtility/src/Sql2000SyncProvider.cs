@@ -54,9 +54,7 @@ namespace SqlSyncUtility
         protected override IDbTransaction CreateApplicationTransaction()
         {
             // Create transaction with read uncommitted isolation level 
-            SqlTransaction txn = (SqlTransaction)this.Connection.BeginTransaction(System.Data.IsolationLevel.ReadUncommitted);
-
-            return txn;
+            return this.Connection.BeginTransaction(System.Data.IsolationLevel.ReadUncommitted);
         }
 
         /// <summary>
@@ -66,9 +64,7 @@ namespace SqlSyncUtility
         protected override IDbTransaction CreateEnumerationTransaction()
         {
             // Create transaction with read uncommitted isolation level
-            SqlTransaction txn = (SqlTransaction)this.Connection.BeginTransaction(System.Data.IsolationLevel.ReadUncommitted);
-
-            return txn;
+            return this.Connection.BeginTransaction(System.Data.IsolationLevel.ReadUncommitted);
         }
 
         #endregion
@@ -94,8 +90,8 @@ namespace SqlSyncUtility
                 string name = row["table_name"].ToString();
                 // The schema object supplies the primary-key and update columns that become
                 // stored-procedure parameters below.
-                TableSchema schma = new TableSchema(conn.ConnectionString, name);
-                DbSyncAdapter adapter = CreateTableAdapter(schma);
+                TableSchema schema = new TableSchema(conn.ConnectionString, name);
+                DbSyncAdapter adapter = CreateTableAdapter(schema);
                 SyncAdapters.Add(adapter);
             }
 
@@ -142,9 +138,8 @@ namespace SqlSyncUtility
             DbSyncAdapter adapter = new DbSyncAdapter(table.Name);
 
             // Add the primary key columns to the sync adapter.
-            foreach (ColumnSchema c in table.PrimaryKeyColumns)
+            foreach (ColumnSchema column in table.PrimaryKeyColumns)
             {
-                ColumnSchema column = c;
                 // The row id columns identify a row between peers; every key column is listed, so
                 // a composite key yields several entries.
                 adapter.RowIdColumns.Add(column.Name);
@@ -180,9 +175,8 @@ namespace SqlSyncUtility
             cmdDeleteChange.CommandType = CommandType.StoredProcedure;
             cmdDeleteChange.CommandText = string.Format("sp_{0}_ApplyDelete", table.Name);
             // Add the primary key columns to the sync adapter.
-            foreach (ColumnSchema c in table.PrimaryKeyColumns)
+            foreach (ColumnSchema column in table.PrimaryKeyColumns)
             {
-                ColumnSchema column = c;
                 // Parameter names are "@" plus the NameNoSpace form of each key column, and the
                 // SqlDbType comes from the column schema, so a key column of type int yields an
                 // Int parameter.
@@ -203,9 +197,8 @@ namespace SqlSyncUtility
             cmdSelectRow.CommandType = CommandType.StoredProcedure;
             cmdSelectRow.CommandText = string.Format("sp_{0}_SelectRow", table.Name);
             // Add the primary key columns to the sync adapter.
-            foreach (ColumnSchema c in table.PrimaryKeyColumns)
+            foreach (ColumnSchema column in table.PrimaryKeyColumns)
             {
-                ColumnSchema column = c;
                 cmdSelectRow.Parameters.Add("@" + column.NameNoSpace, SchemaHelper.GetTableColumnSqlDbType(column));
             }
             // Key parameters are followed by the local scope id, which the procedure receives
@@ -218,9 +211,8 @@ namespace SqlSyncUtility
             cmdInsertMetadata.CommandType = CommandType.StoredProcedure;
             cmdInsertMetadata.CommandText = string.Format("sp_{0}_InsertMetadata", table.Name);
             // Add the primary key columns to the sync adapter.
-            foreach (ColumnSchema c in table.PrimaryKeyColumns)
+            foreach (ColumnSchema column in table.PrimaryKeyColumns)
             {
-                ColumnSchema column = c;
                 cmdInsertMetadata.Parameters.Add("@" + column.NameNoSpace, SchemaHelper.GetTableColumnSqlDbType(column));
             }
             // These values carry the tombstone flag and the creating and updating peer keys and
@@ -244,9 +236,8 @@ namespace SqlSyncUtility
             cmdUpdateMetadata.CommandType = CommandType.StoredProcedure;
             cmdUpdateMetadata.CommandText = string.Format("sp_{0}_UpdateMetadata", table.Name);
             // Add the primary key columns to the sync adapter.
-            foreach (ColumnSchema c in table.PrimaryKeyColumns)
+            foreach (ColumnSchema column in table.PrimaryKeyColumns)
             {
-                ColumnSchema column = c;
                 cmdUpdateMetadata.Parameters.Add("@" + column.NameNoSpace, SchemaHelper.GetTableColumnSqlDbType(column));
             }
             cmdUpdateMetadata.Parameters.Add("@sync_scope_local_id", SqlDbType.Int);
@@ -268,9 +259,8 @@ namespace SqlSyncUtility
             cmdDeleteMetadata.CommandType = CommandType.StoredProcedure;
             cmdDeleteMetadata.CommandText = string.Format("sp_{0}_DeleteMetadata", table.Name);
             // Add the primary key columns to the sync adapter.
-            foreach (ColumnSchema c in table.PrimaryKeyColumns)
+            foreach (ColumnSchema column in table.PrimaryKeyColumns)
             {
-                ColumnSchema column = c;
                 cmdDeleteMetadata.Parameters.Add("@" + column.NameNoSpace, SchemaHelper.GetTableColumnSqlDbType(column));
             }
             cmdDeleteMetadata.Parameters.Add("@sync_row_timestamp", SqlDbType.BigInt);
@@ -284,9 +274,8 @@ namespace SqlSyncUtility
             cmdInsertChange.CommandType = CommandType.StoredProcedure;
             cmdInsertChange.CommandText = string.Format("sp_{0}_ApplyInsert", table.Name);
             // Add columns to the sync adapter.
-            foreach (ColumnSchema c in table.UpdateColumns)
+            foreach (ColumnSchema column in table.UpdateColumns)
             {
-                ColumnSchema column = c;
                 // Each column maps to "@" plus its NameNoSpace form, so the procedure's parameter
                 // list must follow the same naming for every data column.
                 cmdInsertChange.Parameters.Add("@" + column.NameNoSpace, SchemaHelper.GetTableColumnSqlDbType(column));
@@ -302,9 +291,8 @@ namespace SqlSyncUtility
             cmdUpdateChange.CommandType = CommandType.StoredProcedure;
             cmdUpdateChange.CommandText = string.Format("sp_{0}_ApplyUpdate", table.Name);
             // Add columns to the sync adapter.
-            foreach (ColumnSchema c in table.UpdateColumns)
+            foreach (ColumnSchema column in table.UpdateColumns)
             {
-                ColumnSchema column = c;
                 cmdUpdateChange.Parameters.Add("@" + column.NameNoSpace, SchemaHelper.GetTableColumnSqlDbType(column));
             }
             // The minimum timestamp lets the procedure leave the row alone if it changed locally
