@@ -102,9 +102,9 @@ namespace SqlSyncUtility
 
         private void LoadViews()
         {
-            DataSet tableSet = SchemaHelper.GetViews(this.SqlConnection);
+            DataSet viewSet = SchemaHelper.GetViews(this.SqlConnection);
             List<ViewSchema> views = new List<ViewSchema>();
-            foreach (DataRow dr in tableSet.Tables[0].Rows)
+            foreach (DataRow dr in viewSet.Tables[0].Rows)
             {
                 ViewSchema oViewSchema = new ViewSchema(this, dr);
                 views.Add(oViewSchema);
@@ -114,12 +114,12 @@ namespace SqlSyncUtility
 
         private void LoadCommands()
         {
-            DataSet tableSet = SchemaHelper.GetCommands(this.SqlConnection);
+            DataSet commandSet = SchemaHelper.GetCommands(this.SqlConnection);
             List<CommandSchema> commands = new List<CommandSchema>();
-            foreach (DataRow dr in tableSet.Tables[0].Rows)
+            foreach (DataRow dr in commandSet.Tables[0].Rows)
             {
-                CommandSchema oViewSchema = new CommandSchema(this, dr);
-                commands.Add(oViewSchema);
+                CommandSchema oCommandSchema = new CommandSchema(this, dr);
+                commands.Add(oCommandSchema);
             }
             m_Commands = commands;
         }
