@@ -133,9 +133,9 @@ namespace SqlSyncUtility
                         // The INI path comes from GetIniFileFromReg and is parsed with ini-parser.
                         // A null server string ends LoadConfig with false and no tip, while the
                         // client string is kept as returned.
-                        string vThemeFile = GetIniFileFromReg();
+                        string vIniFile = GetIniFileFromReg();
                         FileIniDataParser oParser = new FileIniDataParser();
-                        IniData oA7Data = oParser.LoadFile(vThemeFile);
+                        IniData oA7Data = oParser.LoadFile(vIniFile);
                         ServerConnectionString = GetINIServerConnection(oA7Data);
                         if (ServerConnectionString == null)
                         {

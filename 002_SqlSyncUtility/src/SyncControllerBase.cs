@@ -385,11 +385,11 @@ namespace SqlSyncUtility
         /// </summary>
         protected void LoadScopeTableSchema(DataRow row)
         {
-            ScopeTableSchema deHide = new ScopeTableSchema();
-            deHide.Scope_name = row["scope_name"].ToString();
-            deHide.Table_name = row["table_name"].ToString();
-            deHide.Table_sort = int.Parse(row["table_sort"].ToString());
-            ScopeTables.Add(deHide);
+            ScopeTableSchema scopetable = new ScopeTableSchema();
+            scopetable.Scope_name = row["scope_name"].ToString();
+            scopetable.Table_name = row["table_name"].ToString();
+            scopetable.Table_sort = int.Parse(row["table_sort"].ToString());
+            ScopeTables.Add(scopetable);
         }
 
         #region 如果库表作用域映射出现问题，那么进行同步大概率失败
