@@ -403,14 +403,14 @@ namespace MyHelper
             double d = nLength;
             // Larger sizes use floating division and the "#.##" format: 1572864 gives "1.5M", and
             // an exact 5 MiB gives "5M" because trailing zeros are dropped.
-            if (nLength < (double)1024 * 1024 * 1024)
+            if (nLength < 1024 * 1024 * 1024)
             {
-                d /= (double)1024 * 1024;
+                d /= 1024 * 1024;
                 return d.ToString("#.##") + "M";
             }
             else
             {
-                d /= (double)1024 * 1024 * 1024;
+                d /= 1024 * 1024 * 1024;
                 return d.ToString("#.##") + "G";
             }
         }
